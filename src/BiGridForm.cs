@@ -341,6 +341,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
 			this.MinimizeBox = false;
 			this.Name = "BiGridForm";
 			this.ShowInTaskbar = false;
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.BiGridForm_Closing);
 			((System.ComponentModel.ISupportInitialize)(this.distanceUpDown)).EndInit();
 			this.groupHorizontal.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.numericUpDown1)).EndInit();
