@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Lornevia.CommonAndInterfaces.Interop.Parameter2;
 using Lornevia.CommonAndInterfaces.Interop.RegionManagement;
+using Lornevia.CommonAndInterfaces.Utility.Logging;
 using Lornevia.EchoSounderProcessing.CalculationMgr;
 using Lornevia.HostStandIns;
 using Xunit;
@@ -63,6 +64,7 @@ namespace CalculationMgr.Tests
     public void Dispose()
     {
       Console.SetOut(console);
+      MsgLog.Initialize(null);
     }
 
     public static object Call(object target, string method, params object[] args)
@@ -99,7 +101,6 @@ namespace CalculationMgr.Tests
   public class Recorder : IParameterSubscriber2
   {
     public readonly List<object> Values = new List<object>();
-    public readonly Dictionary<string, object> Attributes = new Dictionary<string, object>();
 
     public void NotifyValueChanged(int lCookie, object vPar, ulong dwlTime, object pIUnkParam)
     {
@@ -108,7 +109,6 @@ namespace CalculationMgr.Tests
 
     public void NotifyAttributeChanged(int lCookie, string attributeName, object vPar, object pIUnkParam)
     {
-      Attributes[attributeName] = vPar;
     }
   }
 }
