@@ -61,9 +61,9 @@ namespace Lornevia.Example
       StateStorage state = new StateStorage(stateFile);
       IObjectRunControl run = component;
       run.LoadConfiguration(state);
+      run.AcquireServices(context);
       if (stateFile != null && File.Exists(stateFile))
         component.LoadState(state, false, null);
-      run.AcquireServices(context);
       run.Start();
       if (source != "Local")
         context.DataSources.SwitchTo(source);
