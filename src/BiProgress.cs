@@ -210,9 +210,9 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
 			if (lCookie == pingCookie)
 			{
 				thisPing = (int)vPar;
-				// ProgressBar.Value throws if outside Minimum..Maximum. With range 200..1200, ping
-				// 700 puts the bar at the midpoint.
-				progressBar1.Value = thisPing;
+				// ProgressBar.Value throws if outside Minimum..Maximum, so the ping is kept inside
+				// them. With range 200..1200, ping 700 puts the bar at the midpoint.
+				progressBar1.Value = Math.Max(progressBar1.Minimum, Math.Min(progressBar1.Maximum, thisPing));
 			}
 			if (lCookie == statusCookie)
 			{

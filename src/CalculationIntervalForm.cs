@@ -334,7 +334,8 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 enumDistanceUnit unit = (enumDistanceUnit)distanceintervalUnit.GetValue();
                 if (unit != enumDistanceUnit.DIST_UNIT_METER)
                 {
-                    distanceUpDown.Value = value * 1852.0m;
+                    // Kept within the control's maximum of 10001 m, about 5.4 nautical miles.
+                    distanceUpDown.Value = Math.Min(value * 1852.0m, distanceUpDown.Maximum);
                     distanceintervalUnit.SetValue((int)enumDistanceUnit.DIST_UNIT_METER);
                     distanceInterval.SetValue((double)distanceUpDown.Value);
                 }
@@ -389,7 +390,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             ButtonApply.Enabled = true;
         }
 
-        private void ApplyChanges()
+        private bool ApplyChanges()
         {
             try
             {
@@ -401,10 +402,12 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 timeInterval.AcceptChanges();
                 pingInterval.AcceptChanges();
                 intervalType2.AcceptChanges();
+                return true;
             }
             catch (Exception e)
             {
                 MsgLog.LogDebugMessage("CalculationIntervalForm failed in ApplyChanges: " + e.Message);
+                return false;
             }
         }
 
@@ -512,8 +515,8 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
 		protected override void ReleaseServices(){ }
 		/// <summary>
 		/// ApplyChanges logs failures instead of throwing, so this override never throws from
-		/// applying.
+		/// applying; it returns false when a change was not accepted.
 		/// </summary>
-		protected override bool AcceptChanges(){ ApplyChanges(); return false; }
+		protected override bool AcceptChanges(){ return ApplyChanges(); }
     }
 }

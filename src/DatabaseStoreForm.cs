@@ -282,6 +282,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                     QualityForm qualityForm = new QualityForm(helpManager);
                     qualityForm.ShowDialog(this);
                     surveyDatabase.SetQuality((float)qualityForm.quality);
+                    qualityForm.Dispose();
 
                     ISurveyInfo survInfo = surveyMgr.GetParameter("SurveyInfo") as ISurveyInfo;
                     if (survInfo != null)
@@ -404,8 +405,8 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 foreach (DataRow row in table.Rows)
                 {
                     comboComment.Items.Add(row["CommentText"].ToString());
-                    // A nonzero selection picks the comment with that code. A selection of 0 picks
-                    // the first item further down.
+                    // A nonzero selection picks the comment with that code. A selection of 0, or
+                    // one that matches no comment, picks the first item further down.
                     if (selection == int.Parse(row["Comment"].ToString()))
                     {
                         comboComment.SelectedItem = row["CommentText"].ToString();
@@ -414,7 +415,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 if (comboComment.Items.Count > 0)
                 {
                     radioButtonStandard.Enabled = true;
-                    if (selection == 0)
+                    if (comboComment.SelectedIndex < 0)
                     {
                         comboComment.SelectedIndex = 0;
                     }

@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Lornevia.CommonAndInterfaces.Interop.EKDefinitions;
+using Lornevia.CommonAndInterfaces.Utility.Parameter.Provider;
 using Lornevia.EchoSounderProcessing.CalculationMgr;
 using Lornevia.HostStandIns;
 using Xunit;
@@ -72,15 +73,27 @@ namespace CalculationMgr.Tests
           timeUnit.SelectedIndex = unit;
           return Math.Round(time.Value, 4);
         }));
-        Rig.Find<ComboBox>(form, "comboDistanceUnit").SelectedIndex = 1;
-        Assert.Equal(1852m, Rig.Find<NumericUpDown>(form, "distanceUpDown").Value);
-        Rig.Call(form, "AcceptChanges");
-        Assert.Equal(new object[] { 1852.0, (int)enumDistanceUnit.DIST_UNIT_METER, (int)enumTimeUnit.TIME_UNIT_SEC, 3000000000UL },
+        ComboBox distanceUnit = Rig.Find<ComboBox>(form, "comboDistanceUnit");
+        NumericUpDown distance = Rig.Find<NumericUpDown>(form, "distanceUpDown");
+        distanceUnit.SelectedIndex = 1;
+        Assert.Equal(1852m, distance.Value);
+        distanceUnit.SelectedIndex = 0;
+        distance.Value = 6m;
+        distanceUnit.SelectedIndex = 1;
+        Assert.Equal(10001m, distance.Value);
+        Assert.True((bool)Rig.Call(form, "AcceptChanges"));
+        Assert.Equal(new object[] { 10001.0, (int)enumDistanceUnit.DIST_UNIT_METER, (int)enumTimeUnit.TIME_UNIT_SEC, 3000000000UL },
           new[] { rig.Get("DistanceSpan"), rig.Get("DistanceIntervalUnit"), rig.Get("TimeIntervalUnit"), rig.Get("TimeSpan") });
         Rig.Find<RadioButton>(form, "radioTime").Checked = true;
         time.Value = 60m;
         Rig.Call(form, "AcceptChanges");
         Assert.Equal(new object[] { (int)enumViewAxis.axisTime, 600000000UL }, new[] { rig.Get("HorizontalAxis"), rig.Get("TimeSpan") });
+        rig.Context.ParameterServer.Register("Local", "CalculationManager", new ParameterProvider());
+        time.Value = 90m;
+        Assert.False((bool)Rig.Call(form, "AcceptChanges"));
+        rig.Context.ParameterServer.Register("Local", "CalculationManager", rig.Component);
+        Assert.True((bool)Rig.Call(form, "AcceptChanges"));
+        Assert.Equal(900000000UL, rig.Get("TimeSpan"));
       }
     }
 
@@ -92,6 +105,8 @@ namespace CalculationMgr.Tests
       {
         form.Initialize(new object[] { rig.Context, rig.Context.Survey });
         ProgressBar bar = Rig.Find<ProgressBar>(form, "progressBar1");
+        rig.Context.Survey.SetParameter("CurrentPingPosition", 700);
+        Assert.Equal(100, bar.Value);
         rig.Context.Survey.Open(new List<Sample> { new Sample { Ping = 200 }, new Sample { Ping = 700 }, new Sample { Ping = 1200 } });
         Assert.Equal(new[] { 200, 1200 }, new[] { bar.Minimum, bar.Maximum });
         rig.Context.Survey.Replayed(1);
@@ -215,6 +230,13 @@ namespace CalculationMgr.Tests
         Assert.Equal(new object[] { "Plankton", "Mackerel" }, comments.Items.Cast<object>());
         Assert.Equal("Mackerel", comments.SelectedItem);
         Assert.Equal(new object[] { 2, 3 }, rig.Context.Database.EnumStandardComments(1, 2).Tables[0].Select().Select(row => row["Comment"]));
+        Rig.Answer(dialog =>
+        {
+          rig.Context.Database.DeleteStandardComment(1, 2, 3);
+          Rig.Find<Button>(dialog, "buttonClose").PerformClick();
+        });
+        Rig.Call(form, "buttonCommentManagement_Click", null, None);
+        Assert.Equal("Plankton", comments.SelectedItem);
       }
     }
   }

@@ -9,8 +9,8 @@ namespace Lornevia.CommonAndInterfaces.Utility
 {
   /// <summary>
   /// A modal dialog with OK, Cancel, Apply and Help, which the derived form places. Initialize
-  /// hands the service locator to AcquireServices; OK applies and closes, Apply applies, Help
-  /// shows HelpId.
+  /// hands the service locator to AcquireServices; OK applies and closes once AcceptChanges
+  /// returns true, Apply applies, Help shows HelpId.
   /// </summary>
   public class BaseForm : Form, IFormControl
   {
@@ -84,8 +84,8 @@ namespace Lornevia.CommonAndInterfaces.Utility
 
     private void ButtonOk_Click(object sender, EventArgs e)
     {
-      AcceptChanges();
-      Close();
+      if (AcceptChanges())
+        Close();
     }
 
     private void ButtonApply_Click(object sender, EventArgs e)

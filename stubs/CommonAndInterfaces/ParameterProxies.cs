@@ -120,9 +120,9 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
     {
       if (pending == null)
         return;
-      object value = pending;
+      // Kept pending until the server has taken it.
+      server.SetParameter(fullName, pending);
       pending = null;
-      server.SetParameter(fullName, value);
       OnStateChanged();
     }
 
