@@ -229,9 +229,9 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
 						try
 						{
 							IParameter par = pIUnkParam as IParameter;
-							object po2 = null;
-							par.GetAttribute("SequenceStop", ref po2);
-							maxping = (int) po2;
+							object sequenceStop = null;
+							par.GetAttribute("SequenceStop", ref sequenceStop);
+							maxping = (int) sequenceStop;
 							progressBar1.Maximum = maxping;
 						}
 						catch (Exception)

@@ -47,7 +47,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
         private GUIIntParameter pingInterval = new GUIIntParameter();
         private GUIDoubleParameter distanceInterval = new GUIDoubleParameter();
         private GUILongLongParameter timeInterval = new GUILongLongParameter();
-        private IntParameterProxy intervalType2 = new IntParameterProxy();
+        private IntParameterProxy intervalType = new IntParameterProxy();
         private IntParameterProxy distanceintervalUnit = new IntParameterProxy();
         private IntParameterProxy timeintervalUnit = new IntParameterProxy();
         
@@ -284,7 +284,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             distanceUpDown.Enabled = r.Checked;
             comboDistanceUnit.Enabled = r.Checked;
             ButtonApply.Enabled = true;
-            intervalType2.SetValue((int)enumViewAxis.VA_AXIS_DISTANCE);
+            intervalType.SetValue((int)enumViewAxis.VA_AXIS_DISTANCE);
 
         }
 
@@ -294,7 +294,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             timeUpDown.Enabled = r.Checked;
             comboTimeUnit.Enabled = r.Checked;
             ButtonApply.Enabled = true;
-            intervalType2.SetValue((int)enumViewAxis.VA_AXIS_TIME);
+            intervalType.SetValue((int)enumViewAxis.VA_AXIS_TIME);
         }
 
         private void  radioPing_CheckedChanged(object sender, System.EventArgs e)
@@ -302,7 +302,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             RadioButton r = sender as RadioButton;
             pingUpDown.Enabled = r.Checked;
             ButtonApply.Enabled = true;
-            intervalType2.SetValue((int)enumViewAxis.VA_AXIS_PING);
+            intervalType.SetValue((int)enumViewAxis.VA_AXIS_PING);
         }
         private void OnUpDownChanged(object sender, System.EventArgs e)
         {
@@ -401,7 +401,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 distanceInterval.AcceptChanges();
                 timeInterval.AcceptChanges();
                 pingInterval.AcceptChanges();
-                intervalType2.AcceptChanges();
+                intervalType.AcceptChanges();
                 return true;
             }
             catch (Exception e)
@@ -414,7 +414,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
         private void IntervalValueChanged(Object sender, ParameterProxy.ValueChangeEventArgs args)
         {
             // A type other than ping, time or distance leaves the radios as they are.
-            enumViewAxis type = (enumViewAxis)intervalType2.GetValue();
+            enumViewAxis type = (enumViewAxis)intervalType.GetValue();
             switch (type)
             {
                 case enumViewAxis.VA_AXIS_PING:
@@ -487,7 +487,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 // prefix. These names must match the ones on the parameter server.
                 paramSet.Add(pingInterval.Initialize(paramPrefix + "PingSpan"));
                 paramSet.Add(distanceInterval.Initialize(paramPrefix + "DistanceSpan"));
-                paramSet.Add(intervalType2.Initialize(paramPrefix + "HorizontalAxis"));
+                paramSet.Add(intervalType.Initialize(paramPrefix + "HorizontalAxis"));
                 paramSet.Add(timeInterval.Initialize(paramPrefix + "TimeSpan"));
                 paramSet.Add(distanceintervalUnit.Initialize(paramPrefix + "DistanceIntervalUnit"));
                 paramSet.Add(timeintervalUnit.Initialize(paramPrefix + "TimeIntervalUnit"));
@@ -496,7 +496,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 pingInterval.Attach(pingUpDown);
                 distanceInterval.Attach(distanceUpDown);
                 timeInterval.Attach(timeUpDown);
-                intervalType2.ValueChangeEvent += new ParameterProxy.ValueChangeEventHandler(IntervalValueChanged);
+                intervalType.ValueChangeEvent += new ParameterProxy.ValueChangeEventHandler(IntervalValueChanged);
                 distanceintervalUnit.ValueChangeEvent += new ParameterProxy.ValueChangeEventHandler(distanceIntervalUnitValueChanged);
                 timeintervalUnit.ValueChangeEvent += new ParameterProxy.ValueChangeEventHandler(timeIntervalUnitValueChanged);
 

@@ -158,11 +158,11 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
           // Called after paramServer is located so that the initial subscriptions to the local
           // source can be made.
           NotifyActiveSourceChanged("Local");
-          IDataSourceManager pDataSouceManager =
+          IDataSourceManager pDataSourceManager =
                 locator.LocateService(typeof(IDataSourceManager)) as IDataSourceManager;
-          if (pDataSouceManager != null)
+          if (pDataSourceManager != null)
           {
-            pDataSouceManager.AddDataSourceObserver(this);
+            pDataSourceManager.AddDataSourceObserver(this);
           }
 
         }

@@ -304,11 +304,11 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                         uint firstT = (uint)firstTime;
                         uint lastT = (uint)lastTime;
                         nav.CurrentCoverage(ref cell, ref firstTime, ref lastTime, 32u);
-                        uint fistSnap = (uint)firstTime;
+                        uint firstSnap = (uint)firstTime;
                         uint lastSnap = (uint)lastTime;
                         // Extra data is requested only when the range read with flag 32 starts
                         // before or ends after the range read with flag 16.
-                        if (fistSnap < firstT || lastT < lastSnap)
+                        if (firstSnap < firstT || lastT < lastSnap)
                         {
                             calculationManager.SetLogInterval(2, (int)lastSnap, 13u);
                             calculationManager.SetLogInterval(2, 0, 12u);
