@@ -353,7 +353,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 if (unit != enumTimeUnit.TIME_UNIT_HOUR)
                 {
                     timeUpDown.DecimalPlaces = 2;
-                    timeUpDown.Increment = (decimal)0.01;
+                    timeUpDown.Increment = 0.01m;
                     // The stored time is a ulong counted in units of 0.0000001 s, and scaleFactor
                     // turns it into the unit shown. For example, 36000000000 shows as 3600 s, 60
                     // min or 1 h.
@@ -367,7 +367,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 if (unit != enumTimeUnit.TIME_UNIT_MIN)
                 {
                     timeUpDown.DecimalPlaces = 1;
-                    timeUpDown.Increment = (decimal)0.1;
+                    timeUpDown.Increment = 0.1m;
                     timeInterval.scaleFactor = 0.0000001m / 60;
                     timeintervalUnit.SetValue((int)enumTimeUnit.TIME_UNIT_MIN);
                 }
@@ -378,15 +378,14 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                 if (unit != enumTimeUnit.TIME_UNIT_SEC)
                 {
                     timeUpDown.DecimalPlaces = 0;
-                    timeUpDown.Increment = (decimal)1;
+                    timeUpDown.Increment = 1;
                     timeInterval.scaleFactor = 0.0000001m;
                     timeintervalUnit.SetValue((int)enumTimeUnit.TIME_UNIT_SEC);
                 }
             }
             // The display is always rebuilt from the stored ulong, not from the old display value.
             // This keeps repeated unit switches from piling up rounding.
-            ulong tempUlong = timeInterval.GetValue();
-            timeUpDown.Value = timeInterval.scaleFactor * tempUlong;
+            timeUpDown.Value = timeInterval.scaleFactor * timeInterval.GetValue();
             ButtonApply.Enabled = true;
         }
 

@@ -98,10 +98,10 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
       paramProv.Add(bottomChannelThickness.Initialize("BottomChannelThickness", "Depth resolution of grid in bottom view", 2.0));
       paramProv.Add(pelagicChannelMax.Initialize("PelagicChannelMax", "Max depth of grid in surface view", 500.0));
       paramProv.Add(bottomChannelMax.Initialize("BottomChannelMax", "Max range over bottom of grid in in bottom view", 15.0));
-      paramProv.Add(debugFlag.Initialize("Debug", "Enable output of debug messages", (int) 0));
-      paramProv.Add(progressIndicator.Initialize("ProgressIndicator", "Indicates progress of database storage", (int) 0));
-      paramProv.Add(displayGrid.Initialize("DisplayGrid", "Display grid relative to database grid", (int) 1));
-      paramProv.Add(logInterval.Initialize("NewLogInterval", "Current log interval sequence number", (int) 0));
+      paramProv.Add(debugFlag.Initialize("Debug", "Enable output of debug messages", 0));
+      paramProv.Add(progressIndicator.Initialize("ProgressIndicator", "Indicates progress of database storage", 0));
+      paramProv.Add(displayGrid.Initialize("DisplayGrid", "Display grid relative to database grid", 1));
+      paramProv.Add(logInterval.Initialize("NewLogInterval", "Current log interval sequence number", 0));
 
       // The axis type is registered with ping number as its default but starts out as distance.
       intervalType.Update((int)enumViewAxis.axisDistance);
@@ -145,15 +145,12 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
           MsgLog.Initialize(locator.LocateService(typeof(IStatusMessageSink3)));
 
           // Find Parameter Server
-          object pParameter = locator.LocateService(typeof(IParameterServerDN));
-          paramServer = pParameter as IParameterServerDN;
+          paramServer = locator.LocateService(typeof(IParameterServerDN)) as IParameterServerDN;
 
           screenManager = locator.LocateService(typeof(IScreenManager)) as ICommandTarget;
 
-          object pServer = locator.LocateService(typeof(ISurveyManager));
-          surveyMgr = pServer as IParameterProvider;
-          object pSurveyDatabase = locator.LocateService(typeof(ISurveyDatabaseManager3));
-          surveyDatabase = pSurveyDatabase as ISurveyDatabaseManager3;
+          surveyMgr = locator.LocateService(typeof(ISurveyManager)) as IParameterProvider;
+          surveyDatabase = locator.LocateService(typeof(ISurveyDatabaseManager3)) as ISurveyDatabaseManager3;
 
           // Called after paramServer is located so that the initial subscriptions to the local
           // source can be made.
@@ -701,7 +698,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
     {
       // An unknown flag or axis leaves span as a boxed int 0, whatever the type of the value asked
       // for.
-      span = (int)0;
+      span = 0;
       try
       {
         switch (flag)
@@ -752,7 +749,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             break;
           case enumViewAxis.axisRangeOverBottom:
             // The minimum range over bottom is always reported as 0.
-            span = (double)0; // Legal seabed range interval
+            span = 0.0; // Legal seabed range interval
             break;
           default:
             break;
@@ -811,8 +808,8 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
         bottomChannelMax.Update(iStream.GetDoubleValue("BottomChannelMax", (double)bottomChannelMax));
         // TimeSpan is stored in whole seconds and held in 100 ns units. A stored 300 loads as 300
         // * 10000000 = 3000000000.
-        timeSpan.Update((ulong)(iStream.GetLongValue("TimeSpan", (int)((ulong)timeSpan / (ulong)10000000)))
-          * (ulong)10000000);
+        timeSpan.Update((ulong)(iStream.GetLongValue("TimeSpan", (int)((ulong)timeSpan / 10000000)))
+          * 10000000);
         gridSetting.Update(iStream.GetLongValue("GridSetting", (int)gridSetting));
         debugFlag.Update(iStream.GetLongValue("Debug", (int)debugFlag));
         displayGrid.Update(iStream.GetLongValue("DisplayGrid", (int)displayGrid));
@@ -847,7 +844,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
         oStream.SetDoubleValue("BottomChannelMax", (double)bottomChannelMax);
         // Rounded to the nearest second, so 3004999999 is saved as 300 and 3005000000 as 301.
         // Sub-second parts are lost on reload.
-        oStream.SetLongValue("TimeSpan", (int)(((ulong)timeSpan + (ulong)5000000) / (ulong)10000000));
+        oStream.SetLongValue("TimeSpan", (int)(((ulong)timeSpan + 5000000) / 10000000));
         oStream.SetLongValue("GridSetting", (int)gridSetting);
         oStream.SetLongValue("DisplayGrid", (int)displayGrid);
         oStream.SetLongValue("Debug", (int)debugFlag);

@@ -314,7 +314,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
                             calculationManager.SetLogInterval(2, 0, 12u);
                             // lastSnap is packed into the upper 16 bits, with 1 in the low bits.
                             // For example, lastSnap 5 gives 327681.
-                            nav.RequestData(((int)lastSnap) * 65536 + 1, (short)19);
+                            nav.RequestData(((int)lastSnap) * 65536 + 1, 19);
                         }
                         else
                             calculationManager.SetLogInterval(2, 0, 14u);
@@ -338,7 +338,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
 
                 labelHorisontalGrid.Text = gridLength.ToString("f1");
                 // storeDistance keeps the span as a double alongside the f1-formatted label text.
-                storeDistance = (double)gridLength;
+                storeDistance = gridLength;
 
                 float pelagicChannelHeight = provider.GetFloatParameter("PelagicChannelThickness");
 
@@ -493,8 +493,7 @@ namespace Lornevia.EchoSounderProcessing.CalculationMgr
             // The value is rounded to three decimals to match DecimalPlaces = 3. This keeps binary
             // fractions such as 0.1 from leaving stray digits for the unpacking loop.
             long longValue = (long)Math.Round(doubleValue * 1000, MidpointRounding.AwayFromZero);
-            double d = longValue / 1000.0;
-            doubleValue = d;
+            doubleValue = longValue / 1000.0;
             
             val = 0;
             exp = 0;
